@@ -30,6 +30,9 @@ namespace PDTicker2
 		/// </summary>
 		public ConfigManager()
 		{
+			string url = System.Configuration.ConfigurationManager.AppSettings["ConfigUrl"];
+			if (url != null && url.Length > 0)
+				cfgurl = url;
 		}
 
 		/// <summary>

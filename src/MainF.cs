@@ -275,6 +275,12 @@ namespace PDTicker2
 			{
 				if (cfg.Init())
 				{
+					try
+					{
+						FlashInterval = Math.Max(1,System.Convert.ToInt32(cfg.GetValue("/configuration/flashinterval",	"1000")));
+					}
+					catch
+					{;}
 					dm = new DataManager();
 					if (dm.Init(cfg.GetServerValue("/configuration/ws/url","")))
 					{
@@ -357,13 +363,6 @@ namespace PDTicker2
 			catch
 			{;}
 			tmrReread.Interval = Math.Max(xx,1);
-
-			try
-			{
-				FlashInterval = Math.Max(1,System.Convert.ToInt32(cfg.GetValue("/configuration/flashinterval",	"1000")));
-			}
-			catch
-			{;}
 		}
 
 		private void Form1_Closed(object sender, System.EventArgs e)
@@ -527,6 +526,7 @@ namespace PDTicker2
 				{
 					FForex = new ForexF(); 
 				}
+				FForex.FlashInterval = FlashInterval;
 				// The handler is added to each new instance, so its position is saved when it
 				// closes.
 				FForex.Closing += new CancelEventHandler(MainF_Closing);
@@ -553,7 +553,9 @@ namespace PDTicker2
 				if (FComments == null)
 				{
 					FComments = new CommentF(); 
+					FComments.OnNewControl += new OnDataRowControlManagerNewControl(cmNews_OnNewControl);
 				}
+				FComments.FlashInterval = FlashInterval;
 				FComments.Closing += new CancelEventHandler(MainF_Closing);
 				FComments.RefreshData(dm.Data.Tables["comments"],RowDataStatus.Changed);
 				LoadFormPosition(FComments,false);
@@ -577,6 +579,7 @@ namespace PDTicker2
 				{
 					FHotNews = new HotNewsF(); 
 				}
+				FHotNews.FlashInterval = FlashInterval;
 				FHotNews.Closing += new CancelEventHandler(MainF_Closing);
 				FHotNews.RefreshData(dm.Data.Tables["hotnews"],RowDataStatus.Changed);
 				LoadFormPosition(FHotNews,false);
@@ -600,6 +603,7 @@ namespace PDTicker2
 				{
 					FSPAD = new SPADF(); 
 				}
+				FSPAD.FlashInterval = FlashInterval;
 				FSPAD.Closing += new CancelEventHandler(MainF_Closing);
 				FSPAD.RefreshData(dm.Data.Tables["spad"],RowDataStatus.Changed);
 				LoadFormPosition(FSPAD,true);

@@ -23,4 +23,11 @@ namespace Garrorex.Ticker.Application.TickerWebServices {
     /// <remarks/>
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Web.Services", "4.8.3761.0")]
     public delegate void GetDataCompletedEventHandler(object sender, GetDataCompletedEventArgs e);
+
+    /// <remarks>Event data that the completed-event delegates above name; nothing raises them.</remarks>
+    public class DiagnosticCompletedEventArgs : System.EventArgs {}
+    public class GetAuthKeyCompletedEventArgs : System.EventArgs {}
+    public class DropAuthKeyCompletedEventArgs : System.EventArgs {}
+    public class AuthKeyValidityCompletedEventArgs : System.EventArgs {}
+    public class GetDataCompletedEventArgs : System.EventArgs {}
 }
