@@ -89,14 +89,14 @@ namespace PDTicker2 {
 			Regex whites = new Regex(@"\s{1,}");
 			data = whites.Replace(data, " ");
 			data = data.Replace("\n", " ");
-			Regex brs = new Regex(@"<{1}\s*\W\s*[b,B]{1}[r,R]{1}\s*/?\s*>{1}");
+			Regex brs = new Regex(@"<{1}\s*\W?\s*[b,B]{1}[r,R]{1}\s*/?\s*>{1}");
 			data = brs.Replace(data, "\n");
 			Regex tags = new Regex(@"<\S+\s*/?\s*>");
 			data = tags.Replace(data, " ");
 			data = data.Replace("&lt;","<");
 			data = data.Replace("&gt;", ">");
 			data = data.Replace("&amp;", "&");
-			whites = new Regex(@"\s{1,}");
+			whites = new Regex(@" {1,}");
 			data = whites.Replace(data, " ");
 			return data.Trim().ToString();
 		}

@@ -513,7 +513,7 @@ namespace PDTicker2
 			catch
 			{
 				string rString = "-";
-				try{GetValue("PercentageChange").ToString();}catch{}
+				try{rString = GetValue("PercentageChange").ToString();}catch{}
 				if(rString.Length < 1)
 				{
 					rString = "-";
