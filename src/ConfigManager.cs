@@ -24,15 +24,19 @@ namespace PDTicker2
 		private XmlDocument local = null;
 		private string cfgurl = "https://www.ticker.example/Desktop/config.xml";
 		private string localappdir = "";
+		/// <summary>
+		/// ConfigUrl from the application's appSettings, read once: under Mono, in an AppDomain
+		/// of its own (as under NUnit), appSettings read empty once a web service proxy exists.
+		/// </summary>
+		private static string cfgurlSetting = System.Configuration.ConfigurationManager.AppSettings["ConfigUrl"];
 
 		/// <summary>
 		/// nastavi default
 		/// </summary>
 		public ConfigManager()
 		{
-			string url = System.Configuration.ConfigurationManager.AppSettings["ConfigUrl"];
-			if (url != null && url.Length > 0)
-				cfgurl = url;
+			if (cfgurlSetting != null && cfgurlSetting.Length > 0)
+				cfgurl = cfgurlSetting;
 		}
 
 		/// <summary>
@@ -83,7 +87,9 @@ namespace PDTicker2
 					{
 						try 
 						{
-							Directory.CreateDirectory(res);
+							// Made with the platform's separator: under Mono, MONO_IOMAP maps the
+							// backslashes of file paths but not of a new directory's path.
+							Directory.CreateDirectory(res.Replace('\\', Path.DirectorySeparatorChar));
 						}
 						catch 
 						{

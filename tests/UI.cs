@@ -11,8 +11,7 @@ using PDTicker2.Stubs;
 namespace PDTicker2.Tests
 {
 	/// <summary>
-	/// Runs the stub server on loopback for the whole run, from a folder of its own, and makes a
-	/// fresh working directory, where ConfigManager puts its local folder under Mono.
+	/// Runs the stub server on loopback for the whole run, from a folder of its own.
 	/// </summary>
 	[SetUpFixture]
 	public class UI
@@ -26,10 +25,8 @@ namespace PDTicker2.Tests
 		{
 			CultureInfo.DefaultThreadCurrentCulture = CultureInfo.InvariantCulture;
 			Thread.CurrentThread.CurrentCulture = CultureInfo.InvariantCulture;
-			string root = Path.Combine(Path.GetTempPath(), "pdticker2-" + Guid.NewGuid().ToString("N"));
-			ServerFolder = Path.Combine(root, "server");
+			ServerFolder = Path.Combine(Path.GetTempPath(), "pdticker2-" + Guid.NewGuid().ToString("N"));
 			Directory.CreateDirectory(ServerFolder);
-			Environment.CurrentDirectory = root;
 			ResetServerFiles();
 			server = new TickerServer(Port, ServerFolder);
 			server.Start();
