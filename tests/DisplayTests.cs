@@ -71,6 +71,7 @@ namespace PDTicker2.Tests
 			Assert.AreEqual(Stripe.ToArgb(), UI.Find(rows[0], "pData").BackColor.ToArgb());
 			Assert.AreEqual(Color.White.ToArgb(), UI.Find(rows[1], "pData").BackColor.ToArgb());
 			StringAssert.EndsWith("] FOREX online", f.Text);
+			Assert.AreEqual("https://www.rates-portal.example/menysazby/online.asp", f.Links[0].LinkData);
 		}
 
 		[Test]
@@ -128,6 +129,7 @@ namespace PDTicker2.Tests
 			Assert.AreEqual("12,000.00", UI.Text(row, "LClosePrice"));
 			Assert.IsFalse(UI.Find(row, "LBID").Visible);
 			Assert.IsFalse(UI.Find(row, "LASK").Visible);
+			Assert.AreEqual("https://www.quotes-portal.example/akcie_cr/titul_online.asp", f.Links[0].LinkData);
 		}
 
 		[Test]
@@ -143,6 +145,7 @@ namespace PDTicker2.Tests
 			Assert.AreEqual("11.12. 10:30", UI.Text(rows[0], "LDateTime"));
 			Assert.AreEqual("Druhá\nzpráva\nkonec", UI.Text(rows[0], "LText"));
 			Assert.AreEqual("Koruna & akcie\nrostou <5%>", UI.Text(rows[1], "LText"));
+			Assert.AreEqual("Koruna & akcie\nrostou <5%>", ((ToolTip)UI.Field(rows[1], "ttText")).GetToolTip(UI.Find(rows[1], "LText")));
 			StringAssert.EndsWith("] Horké zprávy", f.Text);
 
 			t.Rows.Add(3, new DateTime(2026, 12, 11, 11, 0, 0), "Nejnovější");
