@@ -36,6 +36,7 @@ namespace PDTicker2.Tests
 		public void StopServer()
 		{
 			server.Stop();
+			Directory.Delete(ServerFolder, true);
 		}
 
 		/// <summary>
