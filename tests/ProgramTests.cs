@@ -107,18 +107,23 @@ namespace PDTicker2.Tests
 			}
 		}
 
-		[Test]
-		public void ConfigThatCannotBeDownloadedShowsTheErrorAndEnds()
+		private static void StartEndsBeforeTheLoginWith(string message)
 		{
-			File.Delete(UI.ServerPath("config.xml"));
 			using (Dialogs d = new Dialogs("demo", "demo"))
 			{
 				MainF main = Start();
 				UI.Pump(200);
 				Assert.AreEqual(0, d.LoginsShown);
-				CollectionAssert.Contains(d.Messages, "Nelze stáhnout konfiguraci te serveru.\n");
+				CollectionAssert.Contains(d.Messages, message);
 				Assert.IsTrue(main.IsDisposed);
 			}
+		}
+
+		[Test]
+		public void ConfigThatCannotBeDownloadedShowsTheErrorAndEnds()
+		{
+			File.Delete(UI.ServerPath("config.xml"));
+			StartEndsBeforeTheLoginWith("Nelze stáhnout konfiguraci te serveru.\n");
 		}
 
 		[Test]
@@ -127,14 +132,7 @@ namespace PDTicker2.Tests
 			string dead = Path.Combine(UI.ServerFolder, "dead.xml");
 			File.WriteAllText(dead, "<configuration><ws><url>http://127.0.0.1:1/Ticker.asmx</url></ws></configuration>");
 			SetConfig(UI.ServerPath("config.xml"), "redirect", new Uri(dead).AbsoluteUri);
-			using (Dialogs d = new Dialogs("demo", "demo"))
-			{
-				MainF main = Start();
-				UI.Pump(200);
-				Assert.AreEqual(0, d.LoginsShown);
-				CollectionAssert.Contains(d.Messages, "Nelze navázat spojení se serverem.");
-				Assert.IsTrue(main.IsDisposed);
-			}
+			StartEndsBeforeTheLoginWith("Nelze navázat spojení se serverem.");
 		}
 
 		[Test]
