@@ -242,8 +242,8 @@ namespace PDTicker2
 
 		
 		/// <summary>
-		/// OffLine only tags the title once and keeps the old rows. A null table is ignored. Rows
-		/// are rebound only when the status is Changed.
+		/// OffLine only tags the title once and keeps the old rows; any other status drops the tag.
+		/// A null table is ignored. Rows are rebound only when the status is Changed.
 		/// </summary>
 		public void RefreshData(DataTable dt,RowDataStatus status)
 		{
@@ -255,6 +255,7 @@ namespace PDTicker2
 			}
 			else
 			{
+				Text = Text.Replace(" [OFFLINE]", "");
 				if (dt == null)
 					return;
 				int cc = drManager.RecordCount;

@@ -245,6 +245,12 @@ namespace PDTicker2.Tests
 			f.RefreshData(t, RowDataStatus.Changed);
 			Assert.AreEqual("30.0000", UI.Text(UI.Rows(f)[0], "LBID"));
 			Assert.IsFalse(f.Text.Contains("[OFFLINE]"));
+
+			SPADF spad = Shown(new SPADF());
+			spad.RefreshData(Spad(1, 0.5), RowDataStatus.Changed);
+			spad.RefreshData(null, RowDataStatus.OffLine);
+			spad.RefreshData(Spad(1, 0.5), RowDataStatus.OnLine);
+			Assert.IsFalse(spad.Text.Contains("[OFFLINE]"), "a cooled SPAD window back on line");
 		}
 	}
 }
