@@ -70,7 +70,7 @@ namespace PDTicker2
 				{
 					// Characters outside this set are dropped from the path, so names with other
 					// letters or symbols are shortened, not escaped.
-					string sif = "\\ :.abcdefghijklmnopqrstuvwxyzABCDEFGHIJKLMNOPQRSTUVWXYZ012345789";
+					string sif = "\\ :.abcdefghijklmnopqrstuvwxyzABCDEFGHIJKLMNOPQRSTUVWXYZ0123456789";
 					string rss = "";
 					for(int i = 0; i < res.Length; i++)
 					{
@@ -197,15 +197,21 @@ namespace PDTicker2
 			
 			// Reads in 256-character chunks until Read returns 0 at the end of the stream.
 			Char[] read = new Char[256];
-			int count = sr.Read(read, 0, 256);
-            while (count > 0)
+			try
 			{
-				string str = new string(read, 0, count);
-				res += str;
-				count = sr.Read(read, 0, 256);
+				int count = sr.Read(read, 0, 256);
+				while (count > 0)
+				{
+					string str = new string(read, 0, count);
+					res += str;
+					count = sr.Read(read, 0, 256);
+				}
 			}
-			sr.Close();
-			objWebResponse.Close();
+			finally
+			{
+				sr.Close();
+				objWebResponse.Close();
+			}
 
             return res;
 		}

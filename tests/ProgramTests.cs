@@ -313,6 +313,18 @@ namespace PDTicker2.Tests
 			Assert.AreEqual("77", cfg.GetValue("/configuration/forms/ForexF/top", "0"));
 			Assert.AreEqual("x", cfg.GetValue("/configuration/forms/ForexF/left", "x"));
 			Assert.AreNotEqual("", cfg.GetValue("/configuration/local/laststart", ""));
+
+			string data = Environment.GetEnvironmentVariable("XDG_DATA_HOME");
+			Environment.SetEnvironmentVariable("XDG_DATA_HOME", "data6");
+			try
+			{
+				StringAssert.StartsWith("data6\\", new ConfigManager().GetLocalAppDirectory(), "the local folder keeps a 6");
+			}
+			finally
+			{
+				Environment.SetEnvironmentVariable("XDG_DATA_HOME", data);
+				Directory.Delete("data6", true);
+			}
 		}
 
 		[Test]
