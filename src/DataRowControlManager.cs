@@ -317,6 +317,9 @@ namespace PDTicker2
 							try 
 							{
 								int loc = this.Controls.GetChildIndex(insertafter, false);
+								// Taking ctrl out from below insertafter moves insertafter down one.
+								if (this.Controls.GetChildIndex(ctrl, false) < loc)
+									loc--;
 								this.Controls.SetChildIndex(ctrl, loc+1);
 							} 
 							catch {}
