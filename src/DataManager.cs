@@ -366,15 +366,15 @@ namespace PDTicker2
 				if (ds != null)
 				{
 					errorcount = 0;
-					try 
+					foreach(DataTable dt in ds.Tables)
 					{
-						foreach(DataTable dt in ds.Tables)
+						try 
 						{
 							SynchronizeTable(dt);
 						}
-					}
-					catch 
-					{
+						catch 
+						{
+						}
 					}
 				} 
 				else 
