@@ -149,7 +149,7 @@ namespace PDTicker2 {
 			try {
 				// Rows with the manager's flash flag are drawn red. A missing or non-bool flag
 				// leaves the stripe colour.
-				if ((bool)GetValue("___manager_flash_flag"))
+				if ((bool)GetValue(DataRowControlManager.constFlashValueName))
 					this.BackColor = Color.FromArgb(255, 120, 120);
 			} catch {}
 		}
