@@ -239,7 +239,7 @@ namespace PDTicker2
 						} 
 						catch (Exception e)
 						{
-							Logger.Write("Nelze stahnout konfiguraci ze serveru: "+url.ToString()+"\n"+e.Message); 
+							Logger.Write("Nelze stahnout konfiguraci ze serveru: "+url+"\n"+e.Message); 
 							// Only a failure on the very first URL aborts Init; a failed redirect
 							// keeps the document from the previous hop.
 							if (url == cfgurl) return false;
@@ -302,7 +302,7 @@ namespace PDTicker2
 			try 
 			{
 				// A missing node throws a NullReferenceException, which is turned into defvalue.
-				return cfg.DocumentElement.SelectSingleNode(path).InnerText.ToString();
+				return cfg.DocumentElement.SelectSingleNode(path).InnerText;
 			} 
 			catch 
 			{
@@ -321,7 +321,7 @@ namespace PDTicker2
 				if (xn == null) 
 					return defvalue;
 				else            
-					return xn.InnerText.ToString();
+					return xn.InnerText;
 			} 
 			catch 
 			{

@@ -321,7 +321,7 @@ namespace PDTicker2 {
 				string data = this.GetValue("PercentageChange").ToString();
 				if (data.Length < 1)
 					data = "-";
-				this.LPercentageChange.Text = data.ToString();
+				this.LPercentageChange.Text = data;
 				this.LPercentageChange.ForeColor = Color.Black;
 				this.picIcon.Visible = false;
 			}

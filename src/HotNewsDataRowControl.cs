@@ -98,7 +98,7 @@ namespace PDTicker2 {
 			data = data.Replace("&amp;", "&");
 			whites = new Regex(@" {1,}");
 			data = whites.Replace(data, " ");
-			return data.Trim().ToString();
+			return data.Trim();
 		}
 		#endregion
 

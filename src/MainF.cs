@@ -261,7 +261,7 @@ namespace PDTicker2
 		/// </summary>
 		private void Form1_Load(object sender, System.EventArgs e)
 		{
-			string ver = Application.ProductVersion.ToString();
+			string ver = Application.ProductVersion;
 			string[] ver2 = ver.Split(new char[] {'.'});
 			ver = String.Join(".",ver2,0,2);
 			tray.Text = Application.ProductName + " " + ver;
@@ -304,11 +304,11 @@ namespace PDTicker2
 						// The server message is shown once per id. The shown id is stored locally,
 						// so the same message does not reappear on the next start. An empty server
 						// id shows nothing.
-						if ((cfg.GetServerValue("/configuration/message/id","").ToString() != "") && 
-							(cfg.GetServerValue("/configuration/message/id","").ToString() != cfg.GetValue("/configuration/message/id","").ToString()))
+						if ((cfg.GetServerValue("/configuration/message/id","") != "") && 
+							(cfg.GetServerValue("/configuration/message/id","") != cfg.GetValue("/configuration/message/id","")))
 						{
-							MessageBox.Show(cfg.GetServerValue("/configuration/message/text","").ToString(),Application.ProductName + " - Upozornění systému",MessageBoxButtons.OK,MessageBoxIcon.Asterisk);
-							cfg.SetValue("/configuration/message/id",cfg.GetServerValue("/configuration/message/id","").ToString());
+							MessageBox.Show(cfg.GetServerValue("/configuration/message/text",""),Application.ProductName + " - Upozornění systému",MessageBoxButtons.OK,MessageBoxIcon.Asterisk);
+							cfg.SetValue("/configuration/message/id",cfg.GetServerValue("/configuration/message/id",""));
 						}
 					}
 					else
@@ -663,7 +663,7 @@ namespace PDTicker2
 		/// </summary>
 		private void button1_Click_1(object sender, System.EventArgs e)
 		{
-			lcfg.Text = cfg.GetServerValue(ecfg.Text,"").ToString();
+			lcfg.Text = cfg.GetServerValue(ecfg.Text,"");
 		}
 
 		/// <summary>

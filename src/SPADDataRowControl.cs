@@ -518,7 +518,7 @@ namespace PDTicker2
 				{
 					rString = "-";
 				}
-				LPercentageChange.Text			= rString.ToString();
+				LPercentageChange.Text			= rString;
 				LPercentageChange.ForeColor		=  Color.Black;
 				picIcon.Visible = false;
 			}
