@@ -70,17 +70,17 @@ namespace PDTicker2
 				{
 					// Characters outside this set are dropped from the path, so names with other
 					// letters or symbols are shortened, not escaped.
-					string sif = "\\ :.abcdefghijklmnopqrstuvwxyzABCDEFGHIJKLMNOPQRSTUVWXYZ0123456789";
-					string rss = "";
+					string allowed = "\\ :.abcdefghijklmnopqrstuvwxyzABCDEFGHIJKLMNOPQRSTUVWXYZ0123456789";
+					string filtered = "";
 					for(int i = 0; i < res.Length; i++)
 					{
-						if (sif.IndexOf(res[i]) > -1)
+						if (allowed.IndexOf(res[i]) > -1)
 						{
-							rss += res[i].ToString();
+							filtered += res[i].ToString();
 						}
 					}
 
-					res = rss;
+					res = filtered;
 					// Failing to create the directory is only logged; the filtered path is
 					// returned anyway.
 					if (!Directory.Exists(res)) 

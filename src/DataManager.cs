@@ -158,20 +158,20 @@ namespace PDTicker2
 			AccessKey = "";
             try 
 			{  //prihlaseni uzivatelem
-				LoginF lOgin = new LoginF();
-				lOgin.OnLoginCheck += new EventHandler(CheckLogin);
+				LoginF lf = new LoginF();
+				lf.OnLoginCheck += new EventHandler(CheckLogin);
 				// The dialog is shown again until a key is obtained or the user cancels.
 				do 
 				{
-					if (lOgin.ShowDialog() == DialogResult.Cancel) 
+					if (lf.ShowDialog() == DialogResult.Cancel) 
 					{
 						break; 
 					}
-					lOgin.CheckLogin();					
+					lf.CheckLogin();					
 				} 
 				while (AccessKey.Length <= 0);
 
-				lOgin.Dispose();
+				lf.Dispose();
 				res = AccessKey.Length > 0;
 			} 
 			catch

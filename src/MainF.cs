@@ -151,7 +151,7 @@ namespace PDTicker2
 			// 
 			this.menuItem2.Index = 0;
 			this.menuItem2.Text = "template";
-			this.menuItem2.Click += new System.EventHandler(this.menuItem2_Click);
+			this.menuItem2.Click += new System.EventHandler(this.pmiLink_Click);
 			// 
 			// menuItem4
 			// 
@@ -205,8 +205,8 @@ namespace PDTicker2
 			this.Name = "MainF";
 			this.Text = "Garrorex Desktop 1.0";
 			this.Closing += new System.ComponentModel.CancelEventHandler(this.MainF_Closing);
-			this.Load += new System.EventHandler(this.Form1_Load);
-			this.Closed += new System.EventHandler(this.Form1_Closed);
+			this.Load += new System.EventHandler(this.MainF_Load);
+			this.Closed += new System.EventHandler(this.MainF_Closed);
 			this.Activated += new System.EventHandler(this.MainF_Activated);
 			this.ResumeLayout(false);
 
@@ -259,7 +259,7 @@ namespace PDTicker2
 		/// the first sync and refresh must run before the timer starts and the feed windows open,
 		/// so that they open with data already in place.
 		/// </summary>
-		private void Form1_Load(object sender, System.EventArgs e)
+		private void MainF_Load(object sender, System.EventArgs e)
 		{
 			string ver = Application.ProductVersion;
 			string[] ver2 = ver.Split(new char[] {'.'});
@@ -344,7 +344,7 @@ namespace PDTicker2
 				URLMenuItem mm = new URLMenuItem();
 				mm.Text = displayname;
 				mm.URL = url;
-				mm.Click += new System.EventHandler(this.menuItem2_Click);
+				mm.Click += new System.EventHandler(this.pmiLink_Click);
 				pmiLinks.MenuItems.Add(mm);
 				i++;
 				if (i > 100)
@@ -353,19 +353,19 @@ namespace PDTicker2
 			if (pmiLinks.MenuItems.Count < 1)
 				pmiLinks.Enabled = false;
 
-			int xx = 5000;
+			int interval = 5000;
 			try
 			{
 				// A missing or non-numeric interval keeps 5000 ms. Math.Max keeps the timer
 				// interval at 1 or more, because Timer.Interval rejects values below 1.
-				xx = System.Convert.ToInt32(cfg.GetServerValue("/configuration/interval","5000"));
+				interval = System.Convert.ToInt32(cfg.GetServerValue("/configuration/interval","5000"));
 			}
 			catch
 			{;}
-			tmrReread.Interval = Math.Max(xx,1);
+			tmrReread.Interval = Math.Max(interval,1);
 		}
 
-		private void Form1_Closed(object sender, System.EventArgs e)
+		private void MainF_Closed(object sender, System.EventArgs e)
 		{
 			if (dm != null)
 				dm.Done();
@@ -374,7 +374,7 @@ namespace PDTicker2
 		}
 
 		/// <summary>
-		/// Called on Exit. Records which feed windows were open, so that Form1_Load reopens them on
+		/// Called on Exit. Records which feed windows were open, so that MainF_Load reopens them on
 		/// the next start, then closes them. A window the user already closed is stored as false.
 		/// </summary>
 		private void CloseAll()
@@ -670,7 +670,7 @@ namespace PDTicker2
 		/// Opens a configured link. Only absolute http and https URIs are passed to the shell. Any
 		/// launch error is ignored.
 		/// </summary>
-		private void menuItem2_Click(object sender, System.EventArgs e)
+		private void pmiLink_Click(object sender, System.EventArgs e)
 		{
 			URLMenuItem it = sender as URLMenuItem;
 

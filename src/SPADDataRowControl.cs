@@ -459,28 +459,28 @@ namespace PDTicker2
 
 			try
 			{
-				double dPerMoney			= 0.0;
+				double dPercentageChange			= 0.0;
 				int imageIndex = 1;
 
 				// The value is rounded before the icon is chosen, so -0.004 rounds to 0 and shows
 				// the "same" icon rather than "down".
-				dPerMoney					= Math.Round((double)GetValue("PercentageChange"),2);
+				dPercentageChange					= Math.Round((double)GetValue("PercentageChange"),2);
 				
-				if(dPerMoney>0.0)
+				if(dPercentageChange>0.0)
 				{
 					imageIndex	= 0;	// up
 				}
-				if(dPerMoney == 0.0)
+				if(dPercentageChange == 0.0)
 				{
 					imageIndex	= 1;	// same
 				}
 				
-				if(dPerMoney < 0.0)
+				if(dPercentageChange < 0.0)
 				{
 					imageIndex	= 2;	// down
 				}
 
-				LPercentageChange.Text 	= dPerMoney.ToString("##0.00");
+				LPercentageChange.Text 	= dPercentageChange.ToString("##0.00");
 				
 
 				LPercentageChange.ForeColor = Color.Black;
