@@ -232,7 +232,6 @@ namespace PDTicker2
 			dt.PrimaryKey = new DataColumn[1] { dt.Columns["ID"] };
 
 			Random rnd = new Random();
-			string s = "";
 			// Builds one random row with an ID from 0 to 9; a duplicate key is swallowed.
 			for (int i = 0; i < 1; i ++)
 			{
@@ -248,7 +247,6 @@ namespace PDTicker2
 					dt.Rows.Add(r); //pokud se trefi nahodne 2x do stejneho ID
 				}
 				catch {}
-				s += n.ToString();
 			}
 
 			res.Tables.Add(dt);

@@ -426,7 +426,6 @@ namespace PDTicker2
 		{
 			lock(this.Controls)
 			{
-				int c = 0;
 				for (int i = this.Controls.Count - 1; i > -1; i --) 
 				{
 					if (this.Controls[i] is DataRowControl)
@@ -434,7 +433,6 @@ namespace PDTicker2
 						DataRowControl ctrl = this.Controls[i] as DataRowControl;
 						ctrl.SetValue(constFlashValueName, false);
 						ctrl.UnFlash();
-						c++;
 					}
 				}
 			}
