@@ -22,7 +22,7 @@ namespace PDTicker2 {
 		private System.Windows.Forms.Label LASK;
 		private System.Windows.Forms.Panel pData;
 		private System.Windows.Forms.Panel pHeader;
-		private System.Windows.Forms.Label LHeadNazev;
+		private System.Windows.Forms.Label LHeadDisplayName;
 		private System.Windows.Forms.Label LHeadASK;
 		private System.Windows.Forms.Label LHeadPercentageChange;
 		private System.Windows.Forms.Label LHeadBID;
@@ -63,7 +63,7 @@ namespace PDTicker2 {
 			this.pHeader = new System.Windows.Forms.Panel();
 			this.LHeadASK = new System.Windows.Forms.Label();
 			this.LHeadPercentageChange = new System.Windows.Forms.Label();
-			this.LHeadNazev = new System.Windows.Forms.Label();
+			this.LHeadDisplayName = new System.Windows.Forms.Label();
 			this.LHeadBID = new System.Windows.Forms.Label();
 			this.pData.SuspendLayout();
 			this.pHeader.SuspendLayout();
@@ -150,7 +150,7 @@ namespace PDTicker2 {
 			this.pHeader.BackColor = System.Drawing.Color.FromArgb(((System.Byte)(0)), ((System.Byte)(119)), ((System.Byte)(0)));
 			this.pHeader.Controls.Add(this.LHeadASK);
 			this.pHeader.Controls.Add(this.LHeadPercentageChange);
-			this.pHeader.Controls.Add(this.LHeadNazev);
+			this.pHeader.Controls.Add(this.LHeadDisplayName);
 			this.pHeader.Controls.Add(this.LHeadBID);
 			this.pHeader.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((System.Byte)(238)));
 			this.pHeader.ForeColor = System.Drawing.Color.White;
@@ -183,18 +183,18 @@ namespace PDTicker2 {
 			this.LHeadPercentageChange.Text = "Změna(%)";
 			this.LHeadPercentageChange.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
 			// 
-			// LHeadNazev
+			// LHeadDisplayName
 			// 
-			this.LHeadNazev.Anchor = ((System.Windows.Forms.AnchorStyles)((((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom) 
+			this.LHeadDisplayName.Anchor = ((System.Windows.Forms.AnchorStyles)((((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom) 
 				| System.Windows.Forms.AnchorStyles.Left) 
 				| System.Windows.Forms.AnchorStyles.Right)));
-			this.LHeadNazev.Font = new System.Drawing.Font("Verdana", 10F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Pixel, ((System.Byte)(238)));
-			this.LHeadNazev.Location = new System.Drawing.Point(0, 0);
-			this.LHeadNazev.Name = "LHeadNazev";
-			this.LHeadNazev.Size = new System.Drawing.Size(130, 27);
-			this.LHeadNazev.TabIndex = 4;
-			this.LHeadNazev.Text = "Název";
-			this.LHeadNazev.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
+			this.LHeadDisplayName.Font = new System.Drawing.Font("Verdana", 10F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Pixel, ((System.Byte)(238)));
+			this.LHeadDisplayName.Location = new System.Drawing.Point(0, 0);
+			this.LHeadDisplayName.Name = "LHeadDisplayName";
+			this.LHeadDisplayName.Size = new System.Drawing.Size(130, 27);
+			this.LHeadDisplayName.TabIndex = 4;
+			this.LHeadDisplayName.Text = "Název";
+			this.LHeadDisplayName.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
 			// 
 			// LHeadBID
 			// 
